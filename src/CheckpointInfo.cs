@@ -121,7 +121,7 @@ public class CheckpointInfo
 	public Vector3 PositionOnRaceLine(Progress p)
 	{
 		int thisCP = p.Checkpoint;
-		int nextCP = (thisCP + 1)%(CheckPoints.Length-1);
+		int nextCP = (thisCP + 1)%CheckPoints.Length;
 		return Vector3.Lerp(CheckPoints[thisCP].transform.position, CheckPoints[nextCP].transform.position, p.Distance/(CheckPoints[thisCP].transform.position-CheckPoints[nextCP].transform.position).magnitude);
 	}
 

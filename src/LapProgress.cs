@@ -1,6 +1,9 @@
 using System;
 using UnityEngine;
 
+public delegate void CrossedTheLineEvent(GameObject sender);
+public delegate void OutOfBoundsEvent(Vector3 pos, Quaternion rot);
+
 public class LapProgress : MonoBehaviour
 {
     public CheckpointInfo cpi;

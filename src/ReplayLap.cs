@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum EWeaponType { Shrink, Spanner }
+
 public class ReplayLap : MonoBehaviour
 {
 	float timer;
