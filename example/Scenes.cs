@@ -230,10 +230,10 @@ public static class Scenes
 
 	// The track: a ring of eight checkpoints round a centre, which a rider holding the
 	// accelerator with a tilt of -0.5 circles clockwise after a short curl from the start.
-	static readonly Vector3 centre = new Vector3(100, 0, 100);
-	const float ringRadius = 11.8f;
+	public static readonly Vector3 centre = new Vector3(100, 0, 100);
+	public const float ringRadius = 11.8f;
 
-	static Vector3 OnRing(float degrees, float y)
+	public static Vector3 OnRing(float degrees, float y)
 	{
 		float r = degrees * Mathf.Deg2Rad;
 		return centre + new Vector3(Mathf.Sin(r) * ringRadius, y, Mathf.Cos(r) * ringRadius);

@@ -58,6 +58,11 @@ public class MenuTests
 		Assert.True(Menu.Control3DText.renderer.enabled);
 		game.Play("tap Control");
 		Assert.False(Menu.Control3DText.renderer.enabled);
+
+		// The race's music follows the saved SoundTrack setting.
+		Application.LoadLevel("Duck");
+		game.Play("wait 0.1");
+		Assert.False(Game.Find("/LocalScripts").audio.isPlaying);
 	}
 
 	[Fact]

@@ -19,7 +19,7 @@ public class GoogleIABManager : MonoBehaviour
 	static GoogleIABManager manager;
 	static Queue<Action> answers = new Queue<Action>();
 
-	public static void Answer(Action answer)
+	internal static void Answer(Action answer)
 	{
 		if (!manager) manager = new GameObject("GoogleIABManager").AddComponent<GoogleIABManager>();
 		answers.Enqueue(answer);

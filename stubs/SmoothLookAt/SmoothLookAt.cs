@@ -7,7 +7,7 @@ using UnityEngine;
 public class SmoothLookAt : MonoBehaviour
 {
 	public Transform target;
-	public float damping = 6f;
+	const float damping = 6f;
 
 	void LateUpdate()
 	{

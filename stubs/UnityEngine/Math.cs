@@ -103,7 +103,7 @@ namespace UnityEngine
 			return MathF.Acos(c) * Mathf.Rad2Deg;
 		}
 
-		public static Vector3 Scale(Vector3 a, Vector3 b)
+		internal static Vector3 Scale(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
@@ -114,17 +114,9 @@ namespace UnityEngine
 		}
 	}
 
+	// Only held in arrays (mesh tangents).
 	public struct Vector4
 	{
-		public float x, y, z, w;
-
-		public Vector4(float x, float y, float z, float w)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = w;
-		}
 	}
 
 	public struct Quaternion
@@ -225,7 +217,7 @@ namespace UnityEngine
 			return LookRotation(forward, Vector3.up);
 		}
 
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 vz = forward.normalized;
 			if (vz.magnitude == 0f)
@@ -287,21 +279,16 @@ namespace UnityEngine
 			return new Quaternion(rx / m, ry / m, rz / m, rw / m);
 		}
 
-		public static Quaternion Inverse(Quaternion q)
+		internal static Quaternion Inverse(Quaternion q)
 		{
 			return new Quaternion(-q.x, -q.y, -q.z, q.w);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
 		}
 	}
 
 	public struct Plane
 	{
-		public Vector3 normal;
-		public float distance;
+		Vector3 normal;
+		float distance;
 
 		public Plane(Vector3 inNormal, Vector3 inPoint)
 		{
@@ -317,8 +304,8 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Vector3 origin { get; set; }
-		public Vector3 direction { get; set; }
+		internal Vector3 origin { get; set; }
+		internal Vector3 direction { get; set; }
 
 		public Ray(Vector3 origin, Vector3 direction)
 		{
@@ -329,11 +316,11 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
+		const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
+		const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
@@ -341,15 +328,15 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Cos(float f) { return MathF.Cos(f); }
-		public static float Tan(float f) { return MathF.Tan(f); }
-		public static float Sqrt(float f) { return MathF.Sqrt(f); }
+		internal static float Tan(float f) { return MathF.Tan(f); }
+		internal static float Sqrt(float f) { return MathF.Sqrt(f); }
 
-		public static float Clamp(float v, float min, float max)
+		internal static float Clamp(float v, float min, float max)
 		{
 			return v < min ? min : (v > max ? max : v);
 		}
 
-		public static float Clamp01(float v)
+		internal static float Clamp01(float v)
 		{
 			return Clamp(v, 0f, 1f);
 		}
@@ -402,7 +389,7 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
+		float x, y, width, height;
 
 		public Rect(float x, float y, float width, float height)
 		{

@@ -84,10 +84,6 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		Transform ownTransform;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -101,7 +97,7 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get { return activeSelf && (ReferenceEquals(transform.parent, null) || transform.parent.gameObject.activeInHierarchy); }
 		}
@@ -297,7 +293,7 @@ namespace UnityEngine
 			set { localRot = ReferenceEquals(parentTransform, null) ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		internal Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		internal Vector3 lossyScale
 		{
@@ -320,7 +316,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 TransformPoint(Vector3 p)
+		Vector3 TransformPoint(Vector3 p)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, p);
 		}

@@ -107,7 +107,7 @@ namespace UnityEngine
 
 	public class WheelCollider : Collider
 	{
-		public float radius = 0.5f;
+		internal float radius = 0.5f;
 		public float motorTorque;
 		public float brakeTorque;
 		public WheelFrictionCurve forwardFriction = new WheelFrictionCurve { stiffness = 1f };
@@ -174,7 +174,7 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Vector3 normal;
-		public float distance;
+		internal float distance;
 		public Collider collider;
 	}
 

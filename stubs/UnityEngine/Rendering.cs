@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
+		const float fieldOfView = 60f;
 
 		// The camera tagged MainCamera.
 		public static Camera main
@@ -99,7 +99,7 @@ namespace UnityEngine
 		{
 		}
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			name = source.name;
 			color = source.color;
