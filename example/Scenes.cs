@@ -239,11 +239,6 @@ public static class Scenes
 		return centre + new Vector3(Mathf.Sin(r) * ringRadius, y, Mathf.Cos(r) * ringRadius);
 	}
 
-	static GameObject At(string name, Transform parent, Vector3 position)
-	{
-		return Obj(name, parent, position.x, position.y, position.z);
-	}
-
 	static void BuildRace(bool record)
 	{
 		GameObject local = Obj("LocalScripts", null, 0, 0, 0);
@@ -259,9 +254,8 @@ public static class Scenes
 		for (int i = 0; i < 8; i++)
 		{
 			float degrees = 30 + 45 * i;
-			GameObject cp = Box(i == 0 ? "StartFinish" : "CP" + i, null, 0, 0, 0, new Vector3(4, 3, 0.5f), ignoreRaycastLayer);
-			cp.transform.parent = checkpoints.transform;
-			cp.transform.position = OnRing(degrees, 1.5f);
+			Vector3 at = OnRing(degrees, 1.5f);
+			GameObject cp = Box(i == 0 ? "StartFinish" : "CP" + i, checkpoints.transform, at.x, at.y, at.z, new Vector3(4, 3, 0.5f), ignoreRaycastLayer);
 			cp.transform.localEulerAngles = new Vector3(0, degrees + 90, 0);
 			cp.collider.isTrigger = true;
 		}
@@ -295,7 +289,7 @@ public static class Scenes
 		Add<WheelCollider>(rider);
 		Add<AudioSource>(rider);
 		Cyclist cyclist = Add<Cyclist>(rider);
-		cyclist.boostFactor = 5;
+		cyclist.boostFactor = 5;	// a push this small keeps the rider on the small ring
 		Add<LapProgress>(rider);
 		Add<LapRecorder>(rider);
 		if (record) Add<AIRecorder>(rider);

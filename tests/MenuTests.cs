@@ -117,6 +117,7 @@ public class MenuTests
 	{
 		Game game = new Game();
 		Assert.Contains("tap: Beach, Back\n", game.Play("tap Start", "tap Quickrace", "show"));
+		Assert.Same(Menu.imgRoadsGreyed, Game.Find("Road").renderer.material.mainTexture);
 		Assert.Contains("tap: Duck, LightHouse, Valley, Back", game.Play("tap Beach", "show"));
 		Assert.Contains("tap: Beach, Back\n", game.Play("tap Back", "show"));
 		Assert.Contains("tap: Cup, Quickrace, Timetrial, TypeBack", game.Play("tap Back", "show"));

@@ -89,6 +89,15 @@ public class RaceTests
 		Assert.Equal(Vector3.zero, Rider.GetComponent<Rigidbody>().velocity);
 		game.Play("wait 0.6");
 		Assert.Equal(0, fade.color.a);
+
+		// Far off the racing line the lap counter asks for the rescue and is switched back on.
+		LapProgress progress = Rider.GetComponent<LapProgress>();
+		Rider.transform.position = Scenes.centre + new Vector3(40, 0.5f, 0);
+		game.Play("wait 0.1");
+		Assert.False(progress.enabled);
+		game.Play("wait 0.5");
+		Assert.True(progress.enabled);
+		Assert.InRange((Rider.transform.position - Scenes.centre).magnitude, 10f, Scenes.ringRadius);
 	}
 
 	[Fact]

@@ -76,6 +76,18 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void PlaceAtTheFinishCountsTheOpponentsAhead()
+	{
+		Game game = new Game("Duck", GameData.EGameMode.Race);
+		RaceTests.SaveRingLap("Duck_AI1", 20, 90, 15);
+		RaceTests.SaveRingLap("Duck_AI2", 20, 80, 15);
+		Application.LoadLevel("Duck");
+		string end = game.Play("wait 3", "ride 19 -0.5", "show");
+		Assert.Contains("text: Place: 3\n", end);
+		Assert.False(PlayerPrefs.HasKey("quackachieve_quackwin"));
+	}
+
+	[Fact]
 	public void ProgressOrdersByLapThenCheckpointThenDistance()
 	{
 		Assert.True(new Progress(2, 0, 0) > new Progress(1, 7, 9));

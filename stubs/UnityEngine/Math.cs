@@ -1,7 +1,8 @@
-/* Stand-in for the game engine's math types: vectors, quaternions, planes, rays,
-   colors, rects, Mathf and Random. Left-handed (forward +z, up +y, right +x);
-   Euler angles in degrees applied Z, then X, then Y. Results are computed for real. */
-
+/*
+ * Stand-in for the game engine's math types: vectors, quaternions, planes, rays, colours, rects,
+ * Mathf and Random, computed for real. Left-handed (forward +z, up +y, right +x); Euler angles are
+ * degrees, applied Z, then X, then Y.
+ */
 using System;
 using System.Globalization;
 
@@ -212,26 +213,18 @@ namespace UnityEngine
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 
+		// Forward along z, up as near y as it can be; straight up or down keeps x to the right.
 		public static Quaternion LookRotation(Vector3 forward)
-		{
-			return LookRotation(forward, Vector3.up);
-		}
-
-		static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 vz = forward.normalized;
 			if (vz.magnitude == 0f)
 			{
 				return identity;
 			}
-			Vector3 vx = Vector3.Cross(upwards, vz).normalized;
+			Vector3 vx = Vector3.Cross(Vector3.up, vz).normalized;
 			if (vx.magnitude == 0f)
 			{
-				vx = (Vector3.right - vz * Vector3.Dot(Vector3.right, vz)).normalized;
-				if (vx.magnitude == 0f)
-				{
-					vx = Vector3.Cross(Vector3.up, vz).normalized;
-				}
+				vx = Vector3.right;
 			}
 			Vector3 vy = Vector3.Cross(vz, vx);
 			float m00 = vx.x, m01 = vy.x, m02 = vz.x;
