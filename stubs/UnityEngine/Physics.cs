@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		internal bool Live
 		{
-			get { return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.Root().isPrefab; }
+			get { return enabled && !destroyed && gameObject.activeInHierarchy; }
 		}
 
 		internal Vector3 HalfSize
@@ -116,7 +116,6 @@ namespace UnityEngine
 		internal override bool Overlaps(Collider other)
 		{
 			Vector3 c = transform.position;
-			if (other is WheelCollider) return Vector3.Distance(c, other.transform.position) <= radius + ((WheelCollider)other).radius;
 			return (other.Closest(c) - c).magnitude <= radius;
 		}
 
