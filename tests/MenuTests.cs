@@ -169,12 +169,12 @@ public class MenuTests
 		Material fade = fly.GetComponentInChildren<MeshRenderer>().sharedMaterial;
 		Assert.True(fade.color.a > 0.9f);
 		game.Play("wait 2.27");
-		Assert.True((fly.position - new Vector3(120, 15, 110)).magnitude < 0.5f, fly.position.ToString());
+		Assert.True((fly.position - new Vector3(120, 15, 110)).magnitude < 0.5f);
 		Assert.Equal(0, fade.color.a);
 		game.Play("wait 6.7");
 		Assert.True(fade.color.a > 0.5f);
 		game.Play("wait 0.3");
-		Assert.True((fly.position - new Vector3(167.83f, 28.4f, 97.25f)).magnitude < 2f, fly.position.ToString());
+		Assert.True((fly.position - new Vector3(167.83f, 28.4f, 97.25f)).magnitude < 2f);
 		Assert.True(fade.color.a > 0.5f);
 	}
 }

@@ -27,13 +27,13 @@ public class SceneTests
 	public void DevSceneBuildsItsFloorTilesWallsSignAndFrameCount()
 	{
 		Game game = new Game("Dev");
-		HashSet<string> tints = new HashSet<string>();
+		HashSet<Color> tints = new HashSet<Color>();
 		for (int x = -5; x < 5; x++)
 			for (int z = -5; z < 5; z++)
 			{
 				GameObject tile = Game.Find(string.Format("Plane: {0},{1}", x, z));
 				Assert.Equal(new Vector3(x * 10, 0, z * 10), tile.transform.position);
-				tints.Add(tile.renderer.material.color.ToString());
+				tints.Add(tile.renderer.material.color);
 			}
 		Assert.True(tints.Count > 90);
 
