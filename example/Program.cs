@@ -31,7 +31,7 @@ public class Host
 	{
 		List<string> rest = new List<string>(args);
 		bool record = rest.Remove("--record");
-		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GooseUnicycleRacing");
+		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "GooseUnicycleRacing");
 		Host host = new Host(rest.Count > 0 ? rest[0] : "Menu", record, data, Console.Out);
 		string line;
 		while ((line = Console.ReadLine()) != null && host.Do(line))

@@ -195,6 +195,7 @@ public static class Scenes
 		}
 		menu.ControlButtons = Obj("Control_Buttons", optionsGUI, 0, 0, 0);
 		menu.Control3DText = Text3D("ControlText", menu.ControlButtons.transform, 0, -0.2f, false);
+		menu.Control3DText.text = "Hold the right of the screen to accelerate.\nTilt the device to steer.";
 		menu.ControlButtons.SetActiveRecursively(false);
 
 		Button("Back", Obj("HelpGUI", help, 0, 0, 1.3f).transform, -0.9f, -0.4f);

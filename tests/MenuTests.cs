@@ -55,8 +55,9 @@ public class MenuTests
 		string control = game.Play("tap Control", "show");
 		Assert.DoesNotContain("Designed", control);
 		Assert.DoesNotContain("Twitter", control);
+		Assert.Contains("text: Hold the right of the screen to accelerate.", control);
 		Assert.True(Menu.Control3DText.renderer.enabled);
-		game.Play("tap Control");
+		Assert.DoesNotContain("accelerate", game.Play("tap Control", "show"));
 		Assert.False(Menu.Control3DText.renderer.enabled);
 
 		// The race's music follows the saved SoundTrack setting.
