@@ -19,7 +19,6 @@ class Game
 		typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		GameData.Instance.mode = mode;
 		GoogleIAB.paid = paid;
-		UnityEngine.Random.InitState(1);
 		this.data = data ?? Path.Combine(Path.GetTempPath(), "goose-tests", Guid.NewGuid().ToString("N"));
 		host = new Host(scene, record, this.data, output);
 	}

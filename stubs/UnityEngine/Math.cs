@@ -384,18 +384,13 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random rng = new System.Random(0);
+		internal static System.Random rng = new System.Random(0);
 
 		public static float value { get { return (float)rng.NextDouble(); } }
 
 		public static float Range(float min, float max)
 		{
 			return min + (max - min) * (float)rng.NextDouble();
-		}
-
-		public static void InitState(int seed)
-		{
-			rng = new System.Random(seed);
 		}
 	}
 }
