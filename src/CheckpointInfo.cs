@@ -99,7 +99,7 @@ public class CheckpointInfo
 	{
 		Progress retval = new Progress(1, 0, 0);
 		// Works as the inverse of AsDistanceRaced: whole laps are subtracted first, then the first
-		// table entry not below the remainder ends the segment. So 58 becomes lap 2 with remainder
+		// table entry after the start not below the remainder ends the segment. So 58 becomes lap 2 with remainder
 		// 13, which is checkpoint 1 and 3 past it.
 		while(distanceRaced > cpDistance[cpDistance.Length-1])
 		{
@@ -107,7 +107,7 @@ public class CheckpointInfo
 			distanceRaced -= cpDistance[cpDistance.Length-1];
 		}
 		
-		int i = 0;
+		int i = 1;
 		while(distanceRaced > cpDistance[i])
 		{
 			i++;

@@ -17,8 +17,8 @@ public class PauseMenu : MonoBehaviour
 	bool wasTwitterLoggedIn;
 	Vector3 vTopButtonPos = new Vector3(0f, 0.125f, 0.5f);
 
-	public Color redBackground = new Color(133, 7, 8);
-	public Color blueBackground = new Color(35, 30, 159);
+	public Color redBackground = new Color(133/255f, 7/255f, 8/255f);
+	public Color blueBackground = new Color(35/255f, 30/255f, 159/255f);
 
 	public AudioClip click;
 	public AudioClip cashSound;
@@ -189,7 +189,10 @@ public class PauseMenu : MonoBehaviour
 	void completionHandler(string error, object result)
 	{
 		if (error != null)
+		{
 			Debug.LogError(error);
+			return;
+		}
 		else
 			Prime31.Utils.logObject(result);
 		

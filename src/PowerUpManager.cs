@@ -102,7 +102,7 @@ public class PowerUpManager : MonoBehaviour
 
 			PowerUpMarker pm = powerUpMarker.GetComponent<PowerUpMarker>();
 			pm.markerHitEvent += (GameObject sender) => {
-				RemoveMarker();
+				if (sender == powerUpMarker) RemoveMarker();	// a second collider of the rider hits it again in the same step
 			};
 
 			powerUpTimer = 12;	// lasts 12 seconds if u dont want it... gone!

@@ -12,8 +12,8 @@ public class devMenu : MonoBehaviour
 
     private Vector3 vTopButtonPos = new Vector3(0.18f, 0.125f, 0.5f);
 
-    public Color redBackground = new Color(133, 07, 08);
-    public Color blueBackground = new Color(35, 30, 159);
+    public Color redBackground = new Color(133/255f, 07/255f, 08/255f);
+    public Color blueBackground = new Color(35/255f, 30/255f, 159/255f);
 
     // list of the buttons so we can track which buttons exist
     private List<GameObject> menuButtons = new List<GameObject>(8);

@@ -118,9 +118,15 @@ public class RaceTests
 		Assert.InRange((marker.transform.position - Scenes.centre).magnitude, Scenes.ringRadius - 11, Scenes.ringRadius + 11);
 
 		ReplayLap ai = Game.Find("/AI1").GetComponent<ReplayLap>();
+		Rider.AddComponent<BoxCollider>();	// a second collider of the rider hits the marker in the same step
 		Rider.transform.position = marker.transform.position;
+		System.IO.TextWriter was = System.Console.Error;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.Console.SetError(log);
 		game.Play("wait 0.1");
+		System.Console.SetError(was);
 		Assert.False(marker);
+		Assert.DoesNotContain("Error", log.ToString());
 		Assert.True(ai.animation.isPlaying || ai.GetComponentInChildren<ParticleSystem>().startColor.Equals(Color.black));
 
 		for (int i = 0; i < 30 && !marker; i++)

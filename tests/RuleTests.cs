@@ -68,6 +68,8 @@ public class RuleTests
 		Progress back = info.AsProgress(lap + 13);
 		Assert.Equal(new[] { 2, 1 }, new[] { back.Lap, back.Checkpoint });
 		Assert.Equal(3, back.Distance, 3);
+		Progress start = info.AsProgress(0);
+		Assert.Equal(new[] { 1, 0 }, new[] { start.Lap, start.Checkpoint });
 		Assert.Equal(0, info.AsDistanceRaced(new Progress(0, 2, 5)));
 
 		// From the last two checkpoints the line heads for the next one, and from the last back to the start.
