@@ -99,8 +99,8 @@ public class CheckpointInfo
 	{
 		Progress retval = new Progress(1, 0, 0);
 		// Works as the inverse of AsDistanceRaced: whole laps are subtracted first, then the first
-		// table entry after the start not below the remainder ends the segment. So 58 becomes lap 2 with remainder
-		// 13, which is checkpoint 1 and 3 past it.
+		// table entry after the start not below the remainder ends the segment. So 58 becomes lap 2
+		// with remainder 13, which is checkpoint 1 and 3 past it.
 		while(distanceRaced > cpDistance[cpDistance.Length-1])
 		{
 			retval.Lap++;
