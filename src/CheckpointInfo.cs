@@ -53,9 +53,9 @@ public class CheckpointInfo
 		CheckPlanes = new Plane[CheckPoints.Length];
 		for(i = 0; i < CheckPlanes.Length; i++)
 		{
-			Quaternion temp = Quaternion.identity;
-			temp.eulerAngles = new Vector3(0f, CheckPoints[i].transform.rotation.eulerAngles.y,0f);
-			CheckPlanes[i] = new Plane(temp * Vector3.forward, CheckPoints[i].transform.position);
+			Quaternion yaw = Quaternion.identity;
+			yaw.eulerAngles = new Vector3(0f, CheckPoints[i].transform.rotation.eulerAngles.y,0f);
+			CheckPlanes[i] = new Plane(yaw * Vector3.forward, CheckPoints[i].transform.position);
 		}
 		
 		if(cpDistance == null)

@@ -246,10 +246,10 @@ public class Cyclist : MonoBehaviour
 				// The opponents' ReplayLap components are gathered once, on the first power-up
 				// hit.
 				opponents = new ReplayLap[levelManager.GetOpponents.Length];
-				int ime = 0;
+				int ix = 0;
 				foreach(GameObject go in levelManager.GetOpponents)
 				{
-					opponents[ime++] = go.GetComponent<ReplayLap>();
+					opponents[ix++] = go.GetComponent<ReplayLap>();
 				}
 			}
 

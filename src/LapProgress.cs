@@ -92,11 +92,11 @@ public class LapProgress : MonoBehaviour
         Vector3 dir=cpi.CheckPoints[nextIx].transform.position-cpi.CheckPoints[prevIx].transform.position;
         Vector3 dir2=cpi.CheckPoints[nextIx].transform.position-transform.position;
         float sectorlength=dir.magnitude;
-        float caardist=dir2.magnitude;
+        float cardist=dir2.magnitude;
         // compute the angle between the 2 directions
         float angle=Vector3.Angle(dir2,dir);
         // project the car's position onto the sector
-        float d1=caardist*Mathf.Cos(angle*Mathf.Deg2Rad);
+        float d1=cardist*Mathf.Cos(angle*Mathf.Deg2Rad);
         // update the length of the projection of the car's position, this will tell me how far the car has gone since the beginning of the sector
         progress=sectorlength-d1;
         // crossed the finish line?
@@ -112,7 +112,7 @@ public class LapProgress : MonoBehaviour
         if(human)
         {
             // check if our car is off the racing line
-            float d2=caardist*Mathf.Sin(angle*Mathf.Deg2Rad);
+            float d2=cardist*Mathf.Sin(angle*Mathf.Deg2Rad);
             // compute how far from the centerline the car should be in this stage around this area
             float scale=Mathf.Lerp(cpi.CheckPoints[prevIx].transform.localScale.x,cpi.CheckPoints[nextIx].transform.localScale.x,progress/sectorlength)*5;
             if(d2>scale && outOfBounds!=null)     // are we too far from the racing line?

@@ -77,13 +77,13 @@ public class PowerUpManager : MonoBehaviour
 			int cp1 = playerProgress.GetProgress.Checkpoint;
 			int cp2 = (cp1 + 1) % info.CheckPoints.Length;
 
-			Vector3 cp1Pos = info.CheckPoints[cp2].transform.position, cp0Pos = info.CheckPoints[cp1].transform.position;
+			Vector3 cp2Pos = info.CheckPoints[cp2].transform.position, cp1Pos = info.CheckPoints[cp1].transform.position;
 
-			float fCPLength = (cp1Pos - cp0Pos).magnitude;
+			float fCPLength = (cp2Pos - cp1Pos).magnitude;
 
 			float fTrackWidth = Mathf.Lerp(info.CheckPoints[cp1].transform.localScale.x, info.CheckPoints[cp2].transform.localScale.x, playerProgress.GetProgress.Distance /fCPLength ) * 5;
 
-			Vector3 perpCPVec = Vector3.Cross(Vector3.up, cp1Pos - cp0Pos).normalized;
+			Vector3 perpCPVec = Vector3.Cross(Vector3.up, cp2Pos - cp1Pos).normalized;
 			perpCPVec *= fTrackWidth * .5f;
 
 			Vector3 trackSide1 = vPos - perpCPVec;
