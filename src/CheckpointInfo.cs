@@ -23,9 +23,9 @@ public class CheckpointInfo
 			names.Add(cp.name);
 			// Only the trailing digits count, so Checkpoint3 and CP3 clash; a duplicate is logged
 			// and the one met later is dropped.
-			if(rxTrailingInteger.IsMatch((cp).name))
+			if(rxTrailingInteger.IsMatch(cp.name))
 			{
-				int thisCP = int.Parse(rxTrailingInteger.Match((cp).name).Value);
+				int thisCP = int.Parse(rxTrailingInteger.Match(cp.name).Value);
 				highest = Mathf.Max(highest, thisCP);
 				if(validCheckpoints.ContainsKey(thisCP))
 				{
@@ -36,7 +36,7 @@ public class CheckpointInfo
 					validCheckpoints.Add(thisCP, cp);
 				}
 			}
-			else if((cp).name == "StartFinish")
+			else if(cp.name == "StartFinish")
 			{
 				sfLine = cp;
 			}

@@ -1012,7 +1012,7 @@ public class Menu : MonoBehaviour
 		{
 			transform.position = Vector3.Lerp(transform.position, TuningPosition.position, Time.deltaTime * 2);
 			lookAtScript.target = lookatGoose;
-			if ((moved == false))
+			if (moved == false)
 			{
 				lookAtScript.enabled = true;
 				moved = true;

@@ -124,7 +124,7 @@ public class PauseMenu : MonoBehaviour
 			BuildMenu();
 		}
 
-		if (UnityEngine.Input.touchCount < 1)
+		if (Input.touchCount < 1)
 			return;
 
 		List<Vector2> aTouches = new List<Vector2>();
@@ -132,7 +132,7 @@ public class PauseMenu : MonoBehaviour
 		foreach (Touch t in Input.touches)
 		{
 			if (t.phase == TouchPhase.Ended)
-				aTouches.Add(new Vector2(t.position.x, t.position.y));
+				aTouches.Add(t.position);
 		}
 
 		if (aTouches.Count < 1) return;
@@ -176,8 +176,7 @@ public class PauseMenu : MonoBehaviour
 						TwitterAndroid.showLoginDialog();
 						break;
 					case "Button(Tweet fastest lap)":
-						string path = Application.persistentDataPath + "/Quacky.png";
-						byte[] data = System.IO.File.ReadAllBytes(path);
+						byte[] data = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/Quacky.png");
 						TwitterAndroid.postUpdateWithImage("Checkout my fastest lap at " + GI.FriendlyName + " #QuackyRaces https://itunes.apple.com/us/app/quacky-races/idYOUR_APP_ID?ls=1&mt=8", data);
 						scoreTweeted = true;
 						BuildMenu();
@@ -193,8 +192,7 @@ public class PauseMenu : MonoBehaviour
 			Debug.LogError(error);
 			return;
 		}
-		else
-			Prime31.Utils.logObject(result);
+		Prime31.Utils.logObject(result);
 		
 		PlayerPrefs.SetInt("BillAmount", PlayerPrefs.GetInt("BillAmount") + 5);
 		levelManager.audio.PlayOneShot(cashSound);

@@ -204,7 +204,7 @@ public class ReplayLap : MonoBehaviour
 		}
 		if (audio != null)
 		{
-			audio.mute = PlayerPrefs.GetInt("sound") == 1; ;
+			audio.mute = PlayerPrefs.GetInt("sound") == 1;
 		}
 	}
 

@@ -11,7 +11,7 @@ public class WallFixer : MonoBehaviour
 
     void Start()
     {
-        MeshFilter filter = gameObject.GetComponent<MeshFilter>() as MeshFilter;
+        MeshFilter filter = gameObject.GetComponent<MeshFilter>();
 
         if (filter == null || filter.mesh == null)
         {
