@@ -802,7 +802,7 @@ public class Menu : MonoBehaviour
 				{
 					ItemCost = 250;						// Boosts cost 250 Bills
 					infoTextBox.Text = "Boost Pack containing 20 boosts to use in Cup & Quick race mode\n\nCost: " + ItemCost + " Bills";
-					infoButtonTextBox.Text = (PlayerPrefs.GetInt("BillAmount", 0) >= 250 ? "Buy Boosts" : "Not Enough Bills");
+					infoButtonTextBox.Text = (PlayerPrefs.GetInt("BillAmount", 0) >= ItemCost ? "Buy Boosts" : "Not Enough Bills");
 					EnableInfoGUI(true);
 				}
 				else if (myhit.collider.name == "AdPack")
