@@ -16,7 +16,7 @@ public class MenuTests
 		Assert.Contains("tap: Start, Store, Leaders, Options", game.Play("tap TypeBack", "show"));
 
 		Assert.Contains("tap: Bills, Addons, Tuning, Back", game.Play("tap Store", "wait 3", "show"));
-		Assert.True(Menu.garagedoor.isPlaying);
+		Assert.True(Game.Private<bool>(Menu.garagedoor, "playing"));
 		Assert.Equal(1, Menu.goosegarage["pfCyclist_Menu"].speed);
 		Assert.Contains("tap: Engines, Outfit, Unicycles, Weight, Back", game.Play("tap Tuning", "wait 3", "show"));
 		Assert.Contains("tap: Engine1, Engine2, Engine3, Back", game.Play("tap Engines", "wait 3", "show"));
@@ -63,7 +63,7 @@ public class MenuTests
 		// The race's music follows the saved SoundTrack setting.
 		Application.LoadLevel("Duck");
 		game.Play("wait 0.1");
-		Assert.False(Game.Find("/LocalScripts").audio.isPlaying);
+		Assert.False(Game.Private<bool>(Game.Find("/LocalScripts").audio, "playing"));
 	}
 
 	[Fact]

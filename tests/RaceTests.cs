@@ -37,7 +37,7 @@ public class RaceTests
 		Game game = new Game();
 		Assert.Contains("text: 3", game.Play("tap Start", "tap Quickrace", "tap Beach", "tap Duck", "wait 0.1", "show"));
 		Assert.False(Rider.GetComponent<Cyclist>().enabled);
-		Assert.True(Game.Find("/LocalScripts").audio.isPlaying);
+		Assert.True(Game.Private<bool>(Game.Find("/LocalScripts").audio, "playing"));
 		Assert.Contains("text: Go", game.Play("wait 3", "show"));
 		Assert.True(Rider.GetComponent<Cyclist>().enabled);
 
@@ -127,7 +127,7 @@ public class RaceTests
 		System.Console.SetError(was);
 		Assert.False(marker);
 		Assert.DoesNotContain("Error", log.ToString());
-		Assert.True(ai.animation.isPlaying || ai.GetComponentInChildren<ParticleSystem>().startColor.Equals(Color.black));
+		Assert.True(Game.Private<bool>(ai.animation, "playing") || ai.GetComponentInChildren<ParticleSystem>().startColor.Equals(Color.black));
 
 		for (int i = 0; i < 30 && !marker; i++)
 		{

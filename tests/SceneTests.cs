@@ -17,7 +17,7 @@ public class SceneTests
 			Assert.True(button.transform.position.y < above);
 			above = button.transform.position.y;
 			Texture2D backdrop = (Texture2D)button.GetComponentInChildren<ButtonBackground>().renderer.material.mainTexture;
-			Assert.Equal(label == "Back" ? menu.blueBackground : menu.redBackground, backdrop.GetPixel(0, 0));
+			Assert.Equal(label == "Back" ? menu.blueBackground : menu.redBackground, Game.Private<Color[]>(backdrop, "pixels")[0]);
 			Vector3 eye = Camera.main.transform.position;
 			Assert.True((button.GetComponentInChildren<ButtonBackground>().transform.position - eye).magnitude > (button.transform.position - eye).magnitude);
 		}

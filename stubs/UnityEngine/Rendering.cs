@@ -76,11 +76,6 @@ namespace UnityEngine
 			pixels[y * width + x] = color;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[y * width + x];
-		}
-
 		public void Apply()
 		{
 		}
@@ -259,16 +254,16 @@ namespace UnityEngine
 		public bool mute;
 		public AudioClip clip;
 
-		public bool isPlaying { get; private set; }
+		bool playing;
 
 		public void Play()
 		{
-			isPlaying = true;
+			playing = true;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
+			playing = false;
 		}
 
 		public void PlayOneShot(AudioClip oneShot)
@@ -294,7 +289,7 @@ namespace UnityEngine
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
-		public bool isPlaying { get; private set; }
+		bool playing;
 
 		public AnimationState this[string name]
 		{
@@ -308,22 +303,22 @@ namespace UnityEngine
 
 		public bool Play()
 		{
-			return isPlaying = true;
+			return playing = true;
 		}
 
 		public bool Play(string name)
 		{
-			return isPlaying = this[name] != null;
+			return playing = this[name] != null;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
+			playing = false;
 		}
 
 		public AnimationState PlayQueued(string name, QueueMode mode)
 		{
-			isPlaying = true;
+			playing = true;
 			return this[name];
 		}
 
